@@ -1,0 +1,129 @@
+using AngleSharp.Dom;
+using AngleSharp.Html.Dom;
+using Microsoft.Web.WebView2.WinForms;
+using Obsalin.MyComponents;
+using Obsalin.Shared;
+using Sunny.UI;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using WebView2.DevTools.Dom;
+
+namespace Obsalin
+{
+    public partial class FrmBusinesslistComNg : FrmWithCallBack
+    {
+        private async void FrmBusinesslistComNg_Load(object sender, EventArgs e)
+        {
+            bool confirm = ShowAskDialog("", "", Sunny.UI.UIStyle.Orange, false);
+            if (confirm)
+            {
+                string csharpValue = await WebView2Helper.ClearCache(Browser.WebView);
+                if (!string.IsNullOrEmpty(csharpValue))
+                {
+                    UIMessageTip.ShowOk(BaseConfig<TranslationTexts>.Current.Successfully, -1, null, null, false);
+                    await Browser.NavigateToAsync(csharpValue);
+                }
+            }
+        }
+
+        private async Task<List<HtmlElement>> UpdateAndRetrieveElements()
+        {
+            int currentCountAttempt = 0;
+            List<HtmlElement> selectedElementSafe = new List<HtmlElement>();
+            try
+            {
+                currentCountAttempt = 1;
+
+                Session.LastProcess = "";
+                LstStr.Clear();
+
+                currentCountAttempt = 2;
+
+                HtmlElement[] res = await Driver.WaitElementsSafe("#merchant-grid ul > li[data-href]", false, Browser.Cfg.DefaultTimeout);
+                if (res.Length > 0)
+                {
+                    HtmlElement[] elms = res;
+                    foreach (HtmlElement element in elms)
+                    {
+                        string html = await ((Element)element).GetOuterHtmlAsync();
+                        string text = html;
+                        if (!string.IsNullOrEmpty(text))
+                        {
+                            LstStr.Add(text);
+                            selectedElementSafe.Add(element);
+                        }
+                    }
+                }
+
+                currentCountAttempt = 3;
+
+                if (selectedElementSafe.Count() == 0)
+                {
+                    AddLog(Sunny.UI.BaseConfig<TranslationTexts>.Current.NoResultStop, "", true);
+                    return selectedElementSafe;
+                }
+
+                currentCountAttempt = 4;
+
+                int i = 0;
+                using (List<HtmlElement>.Enumerator enumerator = selectedElementSafe.GetEnumerator())
+                {
+                    HtmlElement element;
+
+                    while (enumerator.MoveNext())
+                    {
+                        element = enumerator.Current;
+                        currentCountAttempt = 5;
+                        if (Session.Targets.Count >= Session.TargetLimit) break;
+
+                        currentCountAttempt = 6;
+
+                        string url = "";
+                        string nama = "";
+                        string html2 = LstStr[i];
+                        IHtmlDocument doc = Parser.ParseDocument(html2);
+                        i++;
+                        currentCountAttempt = 7;
+                        IHtmlCollection<IElement> elements = doc.GetElementsByTagName("a");
+                        if (elements.Length > 0)
+                        {
+                            currentCountAttempt = 8;
+                            url = UrlUtama + elements[0].GetAttribute("href");
+
+                            currentCountAttempt = 9;
+                            Element elementname = await element.QuerySelectorAsync("h3");
+
+                            if (elementname != null)
+                            {
+                                nama = await WebView2Helper.GetText(elementname, "");
+                            }
+
+                            currentCountAttempt = 10;
+
+                            if (!string.IsNullOrEmpty(nama))
+                            {
+                                string extId = StringHelper.GetBetween(url, " data-biz=\"{&quot;_key&quot;:&quot;", "&quot");
+
+                                if (Session.Targets.Where(x => x.ExtId == extId).Count() == 0)
+                                {
+                                    Session.Targets.Add(
+                                        new Shared.LeadTarget(extId, nama, url, ToolCode, Session.SearchKeyword)
+                                    );
+                                }
+                            }
+                        }
+                    }
+                }
+
+                Session.LastUpdate = DateTime.Now;
+            }
+            catch (Exception ex)
+            {
+                AddLog(string.Format("[ts:{0}] [msg:{1}]", currentCountAttempt, ex.Message), "臬臛臛臆臛", true);
+            }
+            return selectedElementSafe;
+        }
+    }
+}

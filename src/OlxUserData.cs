@@ -1,0 +1,47 @@
+namespace Obsalin
+{
+    /// <summary>
+    /// Property names mirror the site's JSON keys, so renaming one breaks name-based Newtonsoft
+    /// binding.
+    /// </summary>
+    public class OlxUserData
+    {
+        public string about { get; set; }
+
+        public bool anonymous { get; set; }
+
+        public bool has_phone { get; set; }
+
+        public int id { get; set; }
+
+        public global::Obsalin.OlxUserImages[] images { get; set; }
+
+        public bool is_banned { get; set; }
+
+        public bool is_business { get; set; }
+
+        public bool is_phone_visible { get; set; }
+
+        public string lang { get; set; }
+
+        /// <summary>
+        /// Kept as object, so callers must inspect its runtime shape.
+        /// </summary>
+        public object locations { get; set; }
+
+        public string name { get; set; }
+
+        public bool name_provided { get; set; }
+
+        public string phone { get; set; }
+
+        public global::Obsalin.OlxShowroomAddress showroom_address { get; set; }
+
+        public string verification_status { get; set; }
+
+        public OlxUserData()
+            : base()
+        {
+        }
+    }
+}
