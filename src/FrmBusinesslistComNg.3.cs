@@ -56,7 +56,7 @@ namespace Obsalin
             }
         }
 
-        private void ResetToIdleState()
+        private void StopScrape()
         {
             AppSession Session = this.Session;
             Session.IsStopScroll = true;

@@ -1,20 +1,20 @@
 using AngleSharp.Dom;
 using AngleSharp.Html.Dom;
 using Microsoft.Web.WebView2.WinForms;
-using Obsalin.MyComponents;
-using Obsalin.Shared;
 using Sunny.UI;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using WebView2.DevTools.Dom;
+using Element = WebView2.DevTools.Dom.Element;
+using HtmlElement = WebView2.DevTools.Dom.HtmlElement;
 
 namespace Obsalin
 {
     public partial class FrmBusinesslistComNg : FrmWithCallBack
     {
-        private async void FrmBusinesslistComNg_Load(object sender, EventArgs e)
+        private async void MnClearCache_Click(object sender, EventArgs e)
         {
             bool confirm = ShowAskDialog("", "", Sunny.UI.UIStyle.Orange, false);
             if (confirm)
@@ -104,12 +104,12 @@ namespace Obsalin
 
                             if (!string.IsNullOrEmpty(nama))
                             {
-                                string extId = StringHelper.GetBetween(url, " data-biz=\"{&quot;_key&quot;:&quot;", "&quot");
+                                string extId = StringHelper.GetBetween(html2, " data-biz=\"{&quot;_key&quot;:&quot;", "&quot");
 
                                 if (Session.Targets.Where(x => x.ExtId == extId).Count() == 0)
                                 {
                                     Session.Targets.Add(
-                                        new Shared.LeadTarget(extId, nama, url, ToolCode, Session.SearchKeyword)
+                                        new LeadTarget(extId, nama, url, ToolCode, Session.SearchKeyword)
                                     );
                                 }
                             }

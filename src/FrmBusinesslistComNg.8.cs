@@ -4,8 +4,6 @@ using System.Windows.Forms;
 
 namespace Obsalin
 {
-	[ClassInterface(ClassInterfaceType.AutoDual)]
-	[ComVisible(true)]
 	public partial class FrmBusinesslistComNg : FrmWithCallBack
 	{
 		public async void OnBrowserReady()
