@@ -20,14 +20,26 @@ namespace Microsoft.Web.WebView2.WinForms
 
         public Uri Source => CoreWebView2?.Source == null ? null : new Uri(CoreWebView2.Source);
 
+        TaskCompletionSource<bool> Initialized;
+
+        /// <summary>Before the control's handle is created, initialization waits for it.</summary>
         public Task EnsureCoreWebView2Async()
         {
-            if (CoreWebView2 == null)
+            if (Initialized == null)
             {
-                CoreWebView2 = new Core.CoreWebView2();
-                CoreWebView2.NavigationCompleted += (s, e) => Text = CoreWebView2.Source + Environment.NewLine + CoreWebView2.Document?.Body?.TextContent;
+                Initialized = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+                if (IsHandleCreated) Initialize();
+                else HandleCreated += (s, e) => Initialize();
             }
-            return Task.CompletedTask;
+            return Initialized.Task;
+        }
+
+        void Initialize()
+        {
+            if (CoreWebView2 != null) return;
+            CoreWebView2 = new Core.CoreWebView2();
+            CoreWebView2.NavigationCompleted += (s, e) => Text = CoreWebView2.Source + Environment.NewLine + CoreWebView2.Document?.Body?.TextContent;
+            Initialized.SetResult(true);
         }
 
         public Task<string> ExecuteScriptAsync(string script) => CoreWebView2.ExecuteScriptAsync(script);
