@@ -43,6 +43,20 @@ namespace Obsalin.Tests
         }
 
         [Fact]
+        public void StartWithNoBusinessListedLogsItAndReturnsToIdle()
+        {
+            var form = StartChecked(out _);
+            On(() =>
+            {
+                form.UrlUtama = Site + "/biz";
+                form.Browser.Cfg.DefaultTimeout = 0;
+                form.BtnProses.PerformClick();
+            });
+            WaitFor(() => !form.Session.IsProcessing && form.BtnProses.Enabled);
+            On(() => Assert.Contains(form.Log.Datas, l => l.Message == BaseConfig<TranslationTexts>.Current.NoResultStop));
+        }
+
+        [Fact]
         public void StartWithNoListCheckedWarnsAndStartsNothing()
         {
             var form = Start();
