@@ -81,18 +81,9 @@ namespace Microsoft.Web.WebView2.Core
             => new CoreWebView2WebResourceResponse { Content = content, StatusCode = statusCode };
     }
 
-    public class CoreWebView2Cookie
-    {
-        public string Name { get; internal set; }
-        public string Value { get; internal set; }
-    }
-
     public class CoreWebView2CookieManager
     {
         internal CookieContainer Cookies = new CookieContainer();
-
-        public Task<List<CoreWebView2Cookie>> GetCookiesAsync(string uri)
-            => Task.FromResult(Cookies.GetCookies(new Uri(uri)).Cast<Cookie>().Select(c => new CoreWebView2Cookie { Name = c.Name, Value = c.Value }).ToList());
 
         public void DeleteAllCookies() => Cookies = new CookieContainer();
     }

@@ -62,7 +62,8 @@ namespace Obsalin.Tests
             Assert.Equal("visit=1", LastCookie);
             Answer = false;
             On(() => form.MnClearCache.PerformClick());
-            Assert.Single(Run(() => form.Browser.WebView.CoreWebView2.CookieManager.GetCookiesAsync(Site)));
+            Headings(form, "/");
+            Assert.Equal("visit=1", LastCookie);
             Answer = true;
             int requests = Requests;
             On(() => form.MnClearCache.PerformClick());
