@@ -72,17 +72,22 @@ namespace Obsalin
             Result?.Translate();
         }
 
+        private bool IsScrolling;
+
         public async void ScrollAndNextPage()
         {
+            if (IsScrolling) return;
+            IsScrolling = true;
             while (true)
             {
                 await Task.Delay(2000);
+                if (Module.Browser == null) break;
                 var Next = await GetList();
 
-                if (Module.Browser == null) break;
                 await Module.Browser.ExecuteScriptAsync("window.scrollBy(0 ,300);");
                 if (Next.Count == 0) break;
             }
+            IsScrolling = false;
         }
 
         public async Task<List<HtmlElement>> GetList()
@@ -102,13 +107,13 @@ namespace Obsalin
                     Click.Add($@"
 var Data = document.querySelector('.search-results-list-container .search-results-list').querySelectorAll('.search-results-result');
 var i = 0; var x = '{JCall("ClickAndReturnLoad", "ThisToolId")}';
-while (Data[i].innerHTML != {Html}) {{ i++; x = '{JCall("ClickAndReturnFalse", "ThisToolId")}';
-    if (Data[i].innerHTML == {Html}) break;
-}} if (Data[i].innerHTML == {Html}) {{ Data[i].click(); c = '{JCall("ClickAndReturnTrue", "ThisToolId")}'; }}");
+while (Data[i].outerHTML != {Html}) {{ i++; x = '{JCall("ClickAndReturnFalse", "ThisToolId")}';
+    if (Data[i].outerHTML == {Html}) break;
+}} if (Data[i].outerHTML == {Html}) {{ Data[i].click(); c = '{JCall("ClickAndReturnTrue", "ThisToolId")}'; }}");
                 }
             }
 
-            foreach (var Cl in Click) { await Module.Browser.ExecuteScriptAsync(Cl); Thread.Sleep(20000); ScrollAndNextPage(); break; }
+            foreach (var Cl in Click) { await Module.Browser.ExecuteScriptAsync(Cl); await Task.Delay(20000); ScrollAndNextPage(); break; }
             return Next;
         }
 
