@@ -45,7 +45,7 @@ namespace Obsalin
             return ret;
         }
 
-        public void ShowWaiting(int inSecond) { Invoke(new Action(() => { while (inSecond > 0) { AddLog($"Delay => {inSecond}"); Thread.Sleep(1000); inSecond--; } })); }
+        public void ShowWaiting(int inSecond) { Invoke(new Action(async () => { while (inSecond > 0) { AddLog($"Delay => {inSecond}"); await Task.Delay(1000); inSecond--; } })); }
         public void AddLog(string Message, string Category = "Info", bool AddToDebug = true) { if (Log != null) Log.AddData(ToolName, Message, Category, AddToDebug); }
 
         public void TranslateForm()

@@ -67,6 +67,18 @@ namespace Obsalin.Tests
         }
 
         [Fact]
+        public void CountdownBetweenBusinessesLeavesTheFormFree()
+        {
+            var form = Start();
+            On(() => form.ShowWaiting(30));
+            On(() =>
+            {
+                Assert.Contains(form.Log.Datas, l => l.Message == "Delay => 30");
+                Assert.DoesNotContain(form.Log.Datas, l => l.Message == "Delay => 1");
+            });
+        }
+
+        [Fact]
         public void CollectsUpToTheLimitAndEachBusinessOnce()
         {
             var form = Start();
