@@ -74,10 +74,13 @@ namespace Obsalin
                         {
                             step = 9;
                             HtmlElement addressElement = await WebView2Helper.FindElementSafe(Driver, global::Module1.SERT("", 1888277479), true);
-                            string address = await addressElement.EvaluateFunctionAsync<string>(global::Module1.SERT("", 1790177677), addressElement);
-                            address = Enumerable.FirstOrDefault<string>(address.Split(global::Module1.SERT("妵", 1309825417), StringSplitOptions.None)).Trim();
-                            address = address.Replace(global::Module1.SERT("ᶧ", 1394875787), "").Trim();
-                            processor.Dt.Address = address;
+                            if (addressElement != null)
+                            {
+                                string address = await addressElement.EvaluateFunctionAsync<string>(global::Module1.SERT("", 1790177677), addressElement);
+                                address = Enumerable.FirstOrDefault<string>(address.Split(global::Module1.SERT("妵", 1309825417), StringSplitOptions.None)).Trim();
+                                address = address.Replace(global::Module1.SERT("ᶧ", 1394875787), "").Trim();
+                                processor.Dt.Address = address;
+                            }
                             HtmlElement cityElement = await WebView2Helper.FindElementSafe(Driver, global::Module1.SERT("", 660750820), true);
                             if (cityElement != null)
                             {
@@ -287,7 +290,7 @@ namespace Obsalin
                                 step = 19;
                                 Session.Targets.RemoveAll(processor.eb);
                                 Result.AddData(processor.Dt);
-                                Session.LastUpdate = DateTime.Now;
+                                Session.LastUpdate = DateTime.UtcNow;
                                 SaveSession(false);
                                 if (BinderCallSites.TagSite == null)
                                 {
@@ -327,7 +330,7 @@ namespace Obsalin
                 StopScrape();
                 timerSaveSetting.Enabled = false;
                 Session.LastProcess = global::Module1.SERT("", 2137602093);
-                Session.LastUpdate = DateTime.Now;
+                Session.LastUpdate = DateTime.UtcNow;
                 SaveSession(false);
                 step = 24;
                 int timeout = 10000;
@@ -350,6 +353,7 @@ namespace Obsalin
             catch (Exception ex)
             {
                 AddLog(string.Format(global::Module1.SERT("", 1558022652), step, ex.Message), global::Module1.SERT("꺨꺟꺟꺂꺟", 315141869), true);
+                StopScrape();
             }
         }
     }
