@@ -76,7 +76,7 @@ namespace Obsalin
             timerSaveSetting.Enabled = false;
             timerSaveToDb.Enabled = false;
             // Stamped before saving so the saved session carries this stop time.
-            Session.LastUpdate = DateTime.Now;
+            Session.LastUpdate = DateTime.UtcNow;
             SaveSession(false);
         }
 

@@ -117,7 +117,7 @@ namespace Obsalin
                     }
                 }
 
-                Session.LastUpdate = DateTime.Now;
+                Session.LastUpdate = DateTime.UtcNow;
             }
             catch (Exception ex)
             {

@@ -101,7 +101,7 @@ namespace Obsalin
 					stepIndex = 5;
 					this.timerSaveSetting.Enabled = true;
 					this.timerSaveToDb.Enabled = true;
-					this.Session.LastUpdate = DateTime.Now;
+					this.Session.LastUpdate = DateTime.UtcNow;
 					this.SaveSession(false);
 					stepIndex = 6;
 					await this.Browser.InitDriver("");
