@@ -23,7 +23,7 @@ namespace Obsalin
 			int step = 0;
 			try
 			{
-				this.Invoke(new Action(() => StartScrape2(ref step)));
+				this.Invoke(new Action(() => StartScrape(ref step)));
 			}
 			catch (Exception ex)
 			{

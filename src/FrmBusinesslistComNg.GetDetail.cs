@@ -20,11 +20,11 @@ namespace Obsalin
             try
             {
                 ScrapeProgress progress = new ScrapeProgress();
-                progress.dv = this;
+                progress.Form = this;
                 step = 1;
                 int index = 0;
                 progress.Total = Session.Targets.Count;
-                Invoke(new Action(progress.dw));
+                Invoke(new Action(progress.ShowProgressBar));
                 step = 2;
                 List<LeadTarget> list = Session.Targets.ToList();
                 foreach (LeadTarget target in list)
@@ -52,7 +52,7 @@ namespace Obsalin
                     {
                         string text = string.Format(global::Module1.SERT("", 1513614709), step, processor.Dt.Url, BaseConfig<TranslationTexts>.Current.DetailDataNotFound);
                         AddLog(text, global::Module1.SERT("\uEB33\uEB05\uEB16\uEB0A", 1421011812), true);
-                        Session.Targets.RemoveAll(processor.dx);
+                        Session.Targets.RemoveAll(processor.HasSameUrl);
                     }
                     else
                     {
@@ -68,7 +68,7 @@ namespace Obsalin
                         {
                             string text2 = string.Format(global::Module1.SERT("", 532960563), step, processor.Dt.Url, BaseConfig<TranslationTexts>.Current.LinkToUserNotFound);
                             AddLog(text2, global::Module1.SERT("\uF49B\uF4AC\uF4AC\uF4B1\uF4AC", 965014750), true);
-                            Session.Targets.RemoveAll(processor.dy);
+                            Session.Targets.RemoveAll(processor.HasSameUrl);
                         }
                         else
                         {
@@ -96,12 +96,12 @@ namespace Obsalin
                             processor.Dt.Category = Session.Category;
                             step = 11;
                             processor.Dt.ExtId = StringHelper.GetBetween(pageSource, global::Module1.SERT("", 1431892255), global::Module1.SERT("ጏ", 1232409376));
-                            Lead duplicate = Result.Datas.Where(processor.dz).FirstOrDefault();
+                            Lead duplicate = Result.Datas.Where(processor.HasSameExtId).FirstOrDefault();
                             if (duplicate != null)
                             {
                                 string text3 = string.Format(global::Module1.SERT("ｻｙｈｸｙｈ｝ｕｐ＜ｏｈｙｌ＜ｇ，ａ＜＆＜ｇ－ａ＜１＜ｇ．ａ", 121241404), step, processor.Dt.Url, BaseConfig<TranslationTexts>.Current.DuplicateData);
                                 AddLog(text3, global::Module1.SERT("랴랓랛랒", 1377548285), true);
-                                Session.Targets.RemoveAll(processor.ea);
+                                Session.Targets.RemoveAll(processor.HasSameUrl);
                             }
                             else
                             {
@@ -288,7 +288,7 @@ namespace Obsalin
                                     processor.Dt.OpenHours = openHours;
                                 }
                                 step = 19;
-                                Session.Targets.RemoveAll(processor.eb);
+                                Session.Targets.RemoveAll(processor.HasSameUrl);
                                 Result.AddData(processor.Dt);
                                 Session.LastUpdate = DateTime.UtcNow;
                                 SaveSession(false);

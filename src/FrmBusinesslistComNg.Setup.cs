@@ -85,7 +85,7 @@ namespace Obsalin
         }
 
         /// <summary>While processing: collects the targets of the category's list page and gets their details.</summary>
-        public void StartScrape2(ref int step)
+        public void StartScrape(ref int step)
         {
             step = 1;
             if (Session.IsProcessing) Scrape();
@@ -104,14 +104,14 @@ namespace Obsalin
 
         private class ScrapeProgress
         {
-            public FrmBusinesslistComNg dv;
+            public FrmBusinesslistComNg Form;
             public int Total;
 
-            public void dw()
+            public void ShowProgressBar()
             {
-                dv.Progres.Maximum = Total;
-                dv.Progres.Value = 0;
-                dv.Progres.Visible = true;
+                Form.Progres.Maximum = Total;
+                Form.Progres.Value = 0;
+                Form.Progres.Visible = true;
             }
         }
 
@@ -119,11 +119,8 @@ namespace Obsalin
         {
             public Lead Dt;
 
-            public bool dx(LeadTarget target) => target.Url == Dt.Url;
-            public bool dy(LeadTarget target) => dx(target);
-            public bool ea(LeadTarget target) => dx(target);
-            public bool eb(LeadTarget target) => dx(target);
-            public bool dz(Lead lead) => lead.ExtId == Dt.ExtId;
+            public bool HasSameUrl(LeadTarget target) => target.Url == Dt.Url;
+            public bool HasSameExtId(Lead lead) => lead.ExtId == Dt.ExtId;
         }
 
         private static class BinderCallSites
