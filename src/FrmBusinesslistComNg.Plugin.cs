@@ -16,8 +16,8 @@ namespace Obsalin
 				if (IsLastSessionNotCompleted)
 				{
 					IsLastSessionNotCompleted = false;
-					var ret1 = this.ShowAskDialog("", Core.Current.SessionNotCompleted.Replace("[NamaCrawl]", ToolName));
-					if (ret1)
+					var continueSession = this.ShowAskDialog("", Core.Current.SessionNotCompleted.Replace("[NamaCrawl]", ToolName));
+					if (continueSession)
 					{
 						BtnContinue.Visible = true;
 						Log.Datas = Session.Logs;

@@ -80,7 +80,7 @@ namespace Obsalin
             SaveSession(false);
         }
 
-        private void DecreaseProgress()
+        private void IncreaseProgress()
         {
             Progres.Value += 1;
         }

@@ -19,27 +19,27 @@ namespace Obsalin
             bool confirm = ShowAskDialog("", "", Sunny.UI.UIStyle.Orange, false);
             if (confirm)
             {
-                string csharpValue = await WebView2Helper.ClearCache(Browser.WebView);
-                if (!string.IsNullOrEmpty(csharpValue))
+                string url = await WebView2Helper.ClearCache(Browser.WebView);
+                if (!string.IsNullOrEmpty(url))
                 {
                     UIMessageTip.ShowOk(BaseConfig<TranslationTexts>.Current.Successfully, -1, null, null, false);
-                    await Browser.NavigateToAsync(csharpValue);
+                    await Browser.NavigateToAsync(url);
                 }
             }
         }
 
         private async Task<List<HtmlElement>> UpdateAndRetrieveElements()
         {
-            int currentCountAttempt = 0;
+            int step = 0;
             List<HtmlElement> selectedElementSafe = new List<HtmlElement>();
             try
             {
-                currentCountAttempt = 1;
+                step = 1;
 
                 Session.LastProcess = "";
                 LstStr.Clear();
 
-                currentCountAttempt = 2;
+                step = 2;
 
                 HtmlElement[] res = await Driver.WaitElementsSafe("#merchant-grid ul > li[data-href]", false, Browser.Cfg.DefaultTimeout);
                 if (res.Length > 0)
@@ -57,7 +57,7 @@ namespace Obsalin
                     }
                 }
 
-                currentCountAttempt = 3;
+                step = 3;
 
                 if (selectedElementSafe.Count() == 0)
                 {
@@ -65,7 +65,7 @@ namespace Obsalin
                     return selectedElementSafe;
                 }
 
-                currentCountAttempt = 4;
+                step = 4;
 
                 int i = 0;
                 using (List<HtmlElement>.Enumerator enumerator = selectedElementSafe.GetEnumerator())
@@ -75,24 +75,24 @@ namespace Obsalin
                     while (enumerator.MoveNext())
                     {
                         element = enumerator.Current;
-                        currentCountAttempt = 5;
+                        step = 5;
                         if (Session.Targets.Count >= Session.TargetLimit) break;
 
-                        currentCountAttempt = 6;
+                        step = 6;
 
                         string url = "";
                         string nama = "";
                         string html2 = LstStr[i];
                         IHtmlDocument doc = Parser.ParseDocument(html2);
                         i++;
-                        currentCountAttempt = 7;
+                        step = 7;
                         IHtmlCollection<IElement> elements = doc.GetElementsByTagName("a");
                         if (elements.Length > 0)
                         {
-                            currentCountAttempt = 8;
+                            step = 8;
                             url = UrlUtama + elements[0].GetAttribute("href");
 
-                            currentCountAttempt = 9;
+                            step = 9;
                             Element elementname = await element.QuerySelectorAsync("h3");
 
                             if (elementname != null)
@@ -100,7 +100,7 @@ namespace Obsalin
                                 nama = await WebView2Helper.GetText(elementname, "");
                             }
 
-                            currentCountAttempt = 10;
+                            step = 10;
 
                             if (!string.IsNullOrEmpty(nama))
                             {
@@ -121,7 +121,7 @@ namespace Obsalin
             }
             catch (Exception ex)
             {
-                AddLog(string.Format("[ts:{0}] [msg:{1}]", currentCountAttempt, ex.Message), "臬臛臛臆臛", true);
+                AddLog(string.Format("[ts:{0}] [msg:{1}]", step, ex.Message), "臬臛臛臆臛", true);
             }
             return selectedElementSafe;
         }
