@@ -126,8 +126,7 @@ namespace Obsalin
                                         phone = Enumerable.FirstOrDefault<string>(phone.Split(global::Module1.SERT("ㆣ", 2140352908), StringSplitOptions.None));
                                         if (string.IsNullOrEmpty(phone))
                                         {
-                                            string phoneValue = phone;
-                                            phoneValue = phoneValue.ReplaceByEmpty(global::Module1.SERT("흢", 246470479), global::Module1.SERT("즰", 1080936859), global::Module1.SERT("揿", 1183474655), global::Module1.SERT("\uDC08", 152886304), global::Module1.SERT("芎", 1498120871), global::Module1.SERT("ᵥ", 962207051));
+                                            string phoneValue = phone.ReplaceByEmpty(global::Module1.SERT("흢", 246470479), global::Module1.SERT("즰", 1080936859), global::Module1.SERT("揿", 1183474655), global::Module1.SERT("\uDC08", 152886304), global::Module1.SERT("芎", 1498120871), global::Module1.SERT("ᵥ", 962207051));
                                             Regex phoneRegex = new Regex(Regex.Escape(phonePattern ?? ""));
                                             if (!string.IsNullOrEmpty(phoneValue))
                                             {
@@ -137,8 +136,7 @@ namespace Obsalin
                                         phone2 = Enumerable.LastOrDefault<string>(phone.Split(global::Module1.SERT("囚", 79451893), StringSplitOptions.None));
                                         if (!phone2.Contains(phone))
                                         {
-                                            string phone2Value = phone2;
-                                            phone2Value = phone2Value.ReplaceByEmpty(global::Module1.SERT("ȴ", 28705305), global::Module1.SERT("\uE741", 327870314), global::Module1.SERT("胠", 1603567808), global::Module1.SERT("停", 105468020), global::Module1.SERT("\u0EFA", 740495059), global::Module1.SERT("띹", 316585815));
+                                            string phone2Value = phone2.ReplaceByEmpty(global::Module1.SERT("ȴ", 28705305), global::Module1.SERT("\uE741", 327870314), global::Module1.SERT("胠", 1603567808), global::Module1.SERT("停", 105468020), global::Module1.SERT("\u0EFA", 740495059), global::Module1.SERT("띹", 316585815));
                                             Regex phone2Regex = new Regex(Regex.Escape(phonePattern ?? ""));
                                             if (!string.IsNullOrEmpty(phone2Value))
                                             {
@@ -150,8 +148,7 @@ namespace Obsalin
                                     {
                                         if (!string.IsNullOrEmpty(phone))
                                         {
-                                            string phoneValue = phone;
-                                            phoneValue = phoneValue.ReplaceByEmpty(global::Module1.SERT("驴", 577018457), global::Module1.SERT("䯿", 391465940), global::Module1.SERT("颸", 1618974872), global::Module1.SERT("\uE3DF", 70968311), global::Module1.SERT("ᝉ", 56104800), global::Module1.SERT("堠", 2012174350));
+                                            string phoneValue = phone.ReplaceByEmpty(global::Module1.SERT("驴", 577018457), global::Module1.SERT("䯿", 391465940), global::Module1.SERT("颸", 1618974872), global::Module1.SERT("\uE3DF", 70968311), global::Module1.SERT("ᝉ", 56104800), global::Module1.SERT("堠", 2012174350));
                                             Regex phoneRegex = new Regex(Regex.Escape(phonePattern ?? ""));
                                             if (!string.IsNullOrEmpty(phoneValue))
                                             {
@@ -166,8 +163,7 @@ namespace Obsalin
                                         {
                                             if (string.IsNullOrEmpty(processor.Dt.Phone2))
                                             {
-                                                string phone2Value = phone2;
-                                                phone2Value = phone2Value.ReplaceByEmpty(global::Module1.SERT("Ꭱ", 1940984716), global::Module1.SERT("쁸", 1059373139), global::Module1.SERT("玲", 1515811730), global::Module1.SERT("ﶛ", 1046478259), global::Module1.SERT("槖", 1016359423), global::Module1.SERT("レ", 1769681090));
+                                                string phone2Value = phone2.ReplaceByEmpty(global::Module1.SERT("Ꭱ", 1940984716), global::Module1.SERT("쁸", 1059373139), global::Module1.SERT("玲", 1515811730), global::Module1.SERT("ﶛ", 1046478259), global::Module1.SERT("槖", 1016359423), global::Module1.SERT("レ", 1769681090));
                                                 Regex phone2Regex = new Regex(Regex.Escape(phonePattern ?? ""));
                                                 if (!string.IsNullOrEmpty(phone2Value))
                                                 {
@@ -186,8 +182,7 @@ namespace Obsalin
                                         phoneAlt = Enumerable.FirstOrDefault<string>(contactText.Split(global::Module1.SERT("蚯", 201885331), StringSplitOptions.None));
                                         if (!string.IsNullOrEmpty(phoneAlt))
                                         {
-                                            string phoneValue = phoneAlt;
-                                            phoneValue = phoneValue.ReplaceByEmpty(global::Module1.SERT("攉", 1624597796), global::Module1.SERT("腒", 1657307513), global::Module1.SERT("拒", 1984389874), global::Module1.SERT("✲", 1681073946), global::Module1.SERT("喤", 1590384013), global::Module1.SERT("緻", 1730772437));
+                                            string phoneValue = phoneAlt.ReplaceByEmpty(global::Module1.SERT("攉", 1624597796), global::Module1.SERT("腒", 1657307513), global::Module1.SERT("拒", 1984389874), global::Module1.SERT("✲", 1681073946), global::Module1.SERT("喤", 1590384013), global::Module1.SERT("緻", 1730772437));
                                             Regex phoneRegex = new Regex(Regex.Escape(phonePattern ?? ""));
                                             if (!string.IsNullOrEmpty(phoneValue))
                                             {
@@ -199,8 +194,7 @@ namespace Obsalin
                                             phone2Alt = StringHelper.GetBetween(contactText, global::Module1.SERT("鯠", 840932318), global::Module1.SERT("ࣿ", 518850755));
                                             if (!string.IsNullOrEmpty(phone2Alt))
                                             {
-                                                string phone2Value = phone2Alt;
-                                                phone2Value = phone2Value.ReplaceByEmpty(global::Module1.SERT("潘", 2027253621), global::Module1.SERT("僙", 1840402674), global::Module1.SERT("덃", 2129769315), global::Module1.SERT("ᢘ", 1538988208), global::Module1.SERT("鿓", 1401593850), global::Module1.SERT("偳", 933777501));
+                                                string phone2Value = phone2Alt.ReplaceByEmpty(global::Module1.SERT("潘", 2027253621), global::Module1.SERT("僙", 1840402674), global::Module1.SERT("덃", 2129769315), global::Module1.SERT("ᢘ", 1538988208), global::Module1.SERT("鿓", 1401593850), global::Module1.SERT("偳", 933777501));
                                                 Regex phone2Regex = new Regex(Regex.Escape(phonePattern ?? ""));
                                                 if (!string.IsNullOrEmpty(phone2Value))
                                                 {
@@ -218,8 +212,7 @@ namespace Obsalin
                                             {
                                                 if (!phoneAlt.Contains(phone))
                                                 {
-                                                    string phone2Value = phoneAlt;
-                                                    phone2Value = phone2Value.ReplaceByEmpty(global::Module1.SERT("ࢿ", 63506578), global::Module1.SERT("悏", 1682727076), global::Module1.SERT("￭", 1151205325), global::Module1.SERT("㑕", 654324861), global::Module1.SERT("䊑", 590103224), global::Module1.SERT("ꙗ", 200320633));
+                                                    string phone2Value = phoneAlt.ReplaceByEmpty(global::Module1.SERT("ࢿ", 63506578), global::Module1.SERT("悏", 1682727076), global::Module1.SERT("￭", 1151205325), global::Module1.SERT("㑕", 654324861), global::Module1.SERT("䊑", 590103224), global::Module1.SERT("ꙗ", 200320633));
                                                     Regex phone2Regex = new Regex(Regex.Escape(phonePattern ?? ""));
                                                     if (!string.IsNullOrEmpty(phone2Value))
                                                     {
@@ -305,8 +298,7 @@ namespace Obsalin
                                 step = 20;
                                 Invoke(new Action(() =>
                                 {
-                                    UIProcessBar progressBar = Progres;
-                                    progressBar.Value = progressBar.Value + 1;
+                                    Progres.Value += 1;
                                 }));
                                 step = 21;
                                 if (Session.IsDebug)

@@ -58,7 +58,6 @@ namespace Obsalin
 
         private void StopScrape()
         {
-            AppSession Session = this.Session;
             Session.IsStopScroll = true;
             Session.IsProcessing = false;
             Category.Enabled = true;

@@ -44,14 +44,12 @@ namespace Obsalin
                 HtmlElement[] res = await Driver.WaitElementsSafe("#merchant-grid ul > li[data-href]", false, Browser.Cfg.DefaultTimeout);
                 if (res.Length > 0)
                 {
-                    HtmlElement[] elms = res;
-                    foreach (HtmlElement element in elms)
+                    foreach (HtmlElement element in res)
                     {
-                        string html = await ((Element)element).GetOuterHtmlAsync();
-                        string text = html;
-                        if (!string.IsNullOrEmpty(text))
+                        string html = await element.GetOuterHtmlAsync();
+                        if (!string.IsNullOrEmpty(html))
                         {
-                            LstStr.Add(text);
+                            LstStr.Add(html);
                             selectedElementSafe.Add(element);
                         }
                     }
@@ -68,50 +66,44 @@ namespace Obsalin
                 step = 4;
 
                 int i = 0;
-                using (List<HtmlElement>.Enumerator enumerator = selectedElementSafe.GetEnumerator())
+                foreach (HtmlElement element in selectedElementSafe)
                 {
-                    HtmlElement element;
+                    step = 5;
+                    if (Session.Targets.Count >= Session.TargetLimit) break;
 
-                    while (enumerator.MoveNext())
+                    step = 6;
+
+                    string url = "";
+                    string nama = "";
+                    string html2 = LstStr[i];
+                    IHtmlDocument doc = Parser.ParseDocument(html2);
+                    i++;
+                    step = 7;
+                    IHtmlCollection<IElement> elements = doc.GetElementsByTagName("a");
+                    if (elements.Length > 0)
                     {
-                        element = enumerator.Current;
-                        step = 5;
-                        if (Session.Targets.Count >= Session.TargetLimit) break;
+                        step = 8;
+                        url = UrlUtama + elements[0].GetAttribute("href");
 
-                        step = 6;
+                        step = 9;
+                        Element elementname = await element.QuerySelectorAsync("h3");
 
-                        string url = "";
-                        string nama = "";
-                        string html2 = LstStr[i];
-                        IHtmlDocument doc = Parser.ParseDocument(html2);
-                        i++;
-                        step = 7;
-                        IHtmlCollection<IElement> elements = doc.GetElementsByTagName("a");
-                        if (elements.Length > 0)
+                        if (elementname != null)
                         {
-                            step = 8;
-                            url = UrlUtama + elements[0].GetAttribute("href");
+                            nama = await WebView2Helper.GetText(elementname, "");
+                        }
 
-                            step = 9;
-                            Element elementname = await element.QuerySelectorAsync("h3");
+                        step = 10;
 
-                            if (elementname != null)
+                        if (!string.IsNullOrEmpty(nama))
+                        {
+                            string extId = StringHelper.GetBetween(html2, " data-biz=\"{&quot;_key&quot;:&quot;", "&quot");
+
+                            if (Session.Targets.Where(x => x.ExtId == extId).Count() == 0)
                             {
-                                nama = await WebView2Helper.GetText(elementname, "");
-                            }
-
-                            step = 10;
-
-                            if (!string.IsNullOrEmpty(nama))
-                            {
-                                string extId = StringHelper.GetBetween(html2, " data-biz=\"{&quot;_key&quot;:&quot;", "&quot");
-
-                                if (Session.Targets.Where(x => x.ExtId == extId).Count() == 0)
-                                {
-                                    Session.Targets.Add(
-                                        new LeadTarget(extId, nama, url, ToolCode, Session.SearchKeyword)
-                                    );
-                                }
+                                Session.Targets.Add(
+                                    new LeadTarget(extId, nama, url, ToolCode, Session.SearchKeyword)
+                                );
                             }
                         }
                     }
