@@ -296,10 +296,7 @@ namespace Obsalin
                                 }
                                 BinderCallSites.TagSite.Target(BinderCallSites.TagSite, FrmMenu, Account, Result.Datas.Count.ToString());
                                 step = 20;
-                                Invoke(new Action(() =>
-                                {
-                                    Progres.Value += 1;
-                                }));
+                                Invoke(new Action(IncreaseProgress));
                                 step = 21;
                                 if (Session.IsDebug)
                                 {
